@@ -11,6 +11,7 @@ namespace XSplit.ControlLibrary
 
     public class frmMessageBox : Form
     {
+        // Shows the text with the one OK button that the add-in asks for; the icon has no art here.
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
