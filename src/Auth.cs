@@ -70,7 +70,10 @@ namespace LimelightNetworks
             else //legacy auth
             {
                 // Legacy login runs in up to three rounds; each connect attempt sets flags in
-                // OnRtmpCmdRecv that decide whether the next round runs.
+                // OnRtmpCmdRecv that decide whether the next round runs. They start cleared, so a
+                // login never acts on an earlier login's answers.
+                llAuthFailed = llDoSecondAuth = llDoThirdAuth = false;
+                llNonce = null;
                 llStartAuth();
 
                 if(llDoSecondAuth)
@@ -109,9 +112,9 @@ namespace LimelightNetworks
                 // Joins the parameters with '&' when the configured URL already has a query,
                 // otherwise with '?'.
                 rawUrl.Append((configUrl.Contains('?') ? '&' : '?') + GetConfig("config/link", "params", "id=%streamName%&url=%rtmpUrl%&buffer=%bufferTime%"));
-                // The stream name is inserted as is, while the RTMP URL is URL-encoded because it
-                // holds ':' and '/'.
-                rawUrl.Replace("%streamName%", streamName);
+                // The stream name and the RTMP URL are URL-encoded, so that characters such as
+                // ' ', '&', ':' and '/' do not break the link's query.
+                rawUrl.Replace("%streamName%", HttpUtility.UrlEncode(streamName));
                 rawUrl.Replace("%rtmpUrl%", HttpUtility.UrlEncode(rtmpUrl));
 
                 if (!string.IsNullOrEmpty(Channel.MaxBitrate) && !string.IsNullOrEmpty(Channel.BufferSize))

@@ -283,10 +283,9 @@ namespace LimelightNetworks
                     valid = false;
                 }
 
-                // This check runs even after an earlier check has failed, so a bad stream name can
-                // raise a second message box. The pattern is a character class of the characters
-                // in sInvalidStreamNameChars.
-                if (Regex.IsMatch(txtStreamName.Text, string.Format("[{0}]", sInvalidStreamNameChars)))
+                // Runs only when the checks above pass, so one message box shows. The pattern is a
+                // character class of the characters in sInvalidStreamNameChars.
+                else if (Regex.IsMatch(txtStreamName.Text, string.Format("[{0}]", sInvalidStreamNameChars)))
                 {
                     XSplit.ControlLibrary.frmMessageBox.Show(this, GetLocalizedText("InvalidCharactersInStreamName"), this.Text, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     txtStreamName.Focus();

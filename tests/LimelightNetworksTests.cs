@@ -225,6 +225,10 @@ public class LimelightNetworksTests : IDisposable
         Assert.Contains("/app/_definst_?authmod=llnw&user=user&nonce=", channel.PreferredRtmpUrl);
         Assert.Equal(loggedIn ? "http://demo.streaming.example/VHJavaMediaSDK3/view.html?id=live&url=rtmp%3a%2f%2fingest.example%2fapp&buffer=0" : null, channel.Link);
         Assert.Null(channel.GetRtmpConfig("rtmp_user"));
+
+        // The user corrects the password and starts again: the new login does not keep the old result.
+        Save("rtmp://ingest.example/app", "user", "secret", "live");
+        Assert.True(props.StreamAuth.GetRtmp(out rtmpUrl, out streamName));
     }
 
     [Fact]
