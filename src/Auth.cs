@@ -166,15 +166,15 @@ namespace LimelightNetworks
             string url = Channel.RtmpUrl;
             int start = url.IndexOf("/", url.IndexOf("://") + 4);
             int end = url.IndexOf("?", start + 1);
-            int prine = -1;
+            int subaccountSeparator = -1;
             llShortname = url.Substring(start + 1, (end > -1 ? end : url.Length) - start - 1);
-            // prine is never set, so the subaccount here is always "_definst_".
-            llSubaccount = prine > -1 ? url.Substring(prine + 1) : "_definst_";
+            // subaccountSeparator is never set, so the subaccount here is always "_definst_".
+            llSubaccount = subaccountSeparator > -1 ? url.Substring(subaccountSeparator + 1) : "_definst_";
 
             UriBuilder ub = new UriBuilder(url);
             // Appends the subaccount to the path, adding a separator unless the URL ends in "?";
             // the query is then cleared so later steps can append their own.
-            ub.Path += prine == -1 ? (end == url.Length - 1 ? llSubaccount : '/' + llSubaccount) : "";
+            ub.Path += subaccountSeparator == -1 ? (end == url.Length - 1 ? llSubaccount : '/' + llSubaccount) : "";
             ub.Query = "";
 
             Channel.PreferredRtmpUrl = ub.ToString();
