@@ -101,10 +101,10 @@ namespace LimelightNetworks
 
             if (ret)
             {
-                int tmp;
-                // A non-numeric buffer time becomes 0 because TryParse leaves tmp at zero.
-                int.TryParse(Channel.BufferTime, out tmp);
-                Channel.BufferTime = tmp.ToString();
+                int bufferTime;
+                // A non-numeric buffer time becomes 0 because TryParse leaves bufferTime at zero.
+                int.TryParse(Channel.BufferTime, out bufferTime);
+                Channel.BufferTime = bufferTime.ToString();
                 string configUrl = GetConfig("config/link", "url", "http://demo.streaming.example/VHJavaMediaSDK3/view.html");
 
                 StringBuilder rawUrl = new StringBuilder();
