@@ -354,7 +354,7 @@ namespace LimelightNetworks
                         {
                             foreach (var filter in attFilters)
                             {
-                                string[] att = filter.Split(new char[1] { '=' }, 2);
+                                string[] att = filter.Split(new[] { '=' }, 2);
                                 // A filter holds "name=value"; a missing attribute throws, which
                                 // the catch below treats as no match.
                                 r = e.Attribute(att[0]).Value.Equals(att[1], StringComparison.InvariantCultureIgnoreCase);

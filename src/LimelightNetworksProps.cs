@@ -105,7 +105,7 @@ namespace LimelightNetworks
             try
             {
                 // If the service config value is missing or not an integer, the default is 1.
-                default_rtmp_2ch = int.Parse(((OAuth)StreamAuth).GetConfig("config/rtmpParams", "rtmp_2ch", 1.ToString()));
+                default_rtmp_2ch = int.Parse(StreamAuth.GetConfig("config/rtmpParams", "rtmp_2ch", "1"));
             }
             catch
             {
